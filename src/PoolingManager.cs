@@ -148,6 +148,7 @@ public class PoolingManager : MonoBehaviour
         for (var i = 0; i < bulletPoolAmount; i++)
             heavyBulletSFXPool.Add(
                 Instantiate(heavyBulletSFX, heavyBulletSFXPoolParent));
+        IsPoolInitialized = true;
     }
 
     /// <summary>
@@ -323,7 +324,7 @@ public class PoolingManager : MonoBehaviour
     private System.Collections.Generic.List<GameObject> heavyBulletSFXPool;
 
     /// <summary>
-    /// Has no setter, so it stays false whatever the pools hold.
+    /// True once FillPool has filled every pool.
     /// </summary>
-    public bool IsPoolInitialized { get; } = false;
+    public bool IsPoolInitialized { get; private set; } = false;
 }

@@ -287,10 +287,8 @@ public class PowerUpReferences : MonoBehaviour
         speedPowerUp.powerUpImage.SetActive(true);
         speedPowerUp.powerUpEarnedImage.SetActive(false);
         UpdatePowerupStatus();
-        // Assigns the same list objects, not copies, so later swaps in ChangeToNext also reorder
-        // the default lists.
-        pistols = pistolsDefault;
-        rifles = riflesDefault;
+        pistols = new List<WeaponElement>(pistolsDefault);
+        rifles = new List<WeaponElement>(riflesDefault);
         UpdateWeaponsLayout();
         DesactivateWeapons();
         gameplayPistol.sprite = pistolsDefault[0].weaponImage;
