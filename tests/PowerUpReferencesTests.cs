@@ -30,7 +30,7 @@ public class PowerUpReferencesTests
     }
 
     [Fact]
-    public void InitRewardShowsTheStoredRewardsAndTheCharacterInIdle()
+    public void InitRewardShowsTheStoredRewardsAndTheCharacter()
     {
         PlayerPrefs.SetInt(PowerUpReferences.SecondPistolKey, 1);
         PlayerPrefs.SetInt(PowerUpReferences.SpeedKey, 1);
@@ -109,8 +109,10 @@ public class PowerUpReferencesTests
         foreach (var card in scene.powerUpCards)
             screen.RewardedScreen(card);
         foreach (var type in new[] { WeaponType.Pistol, WeaponType.Rifle })
-        for (var i = 1; i < 3; i++)
-            screen.RewardedScreenWeapon(Weapon(type, i));
+        {
+            for (var i = 1; i < 3; i++)
+                screen.RewardedScreenWeapon(Weapon(type, i));
+        }
 
         screen.ResetAllPowerUps();
 
