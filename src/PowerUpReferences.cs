@@ -198,9 +198,9 @@ public class PowerUpReferences : MonoBehaviour
     /// Any reward also records today as the watched day, which stops the daily pop-up until the day
     /// changes. Weapon rewards also equip the new weapon at once.
     /// </summary>
-    private void SaveRewardEarned(PowerUps a)
+    private void SaveRewardEarned(PowerUps powerUp)
     {
-        switch (a)
+        switch (powerUp)
         {
             case PowerUps.ExtraHealth:
                 extraHealthEarned = true;
@@ -299,46 +299,45 @@ public class PowerUpReferences : MonoBehaviour
     /// Slot 0 always holds the equipped weapon; unlocking swaps the chosen slot into slot 0 and
     /// moves the old one there. For example, [A, B, C] with ThirdPistol becomes [C, B, A].
     /// </summary>
-    private void ChangeToNext(PowerUps a)
+    private void ChangeToNext(PowerUps powerUp)
     {
-        var pistolInitialPos = pistols[0];
-        switch (a)
+        WeaponElement previousWeapon;
+        switch (powerUp)
         {
             case PowerUps.SecondPistol:
-                pistolInitialPos = pistols[0];
+                previousWeapon = pistols[0];
                 pistols[0] = pistols[1];
                 // Set after the swap, so it shows the newly equipped weapon.
                 gameplayPistol.sprite = pistols[0].weaponImage;
-                pistols[1] = pistolInitialPos;
+                pistols[1] = previousWeapon;
                 currentPistol = pistols[0].weaponPos;
                 SaveWeapon(WeaponType.Pistol, currentPistol);
                 lastPressed = WeaponType.Pistol;
                 break;
             case PowerUps.ThirdPistol:
-                pistolInitialPos = pistols[0];
+                previousWeapon = pistols[0];
                 pistols[0] = pistols[2];
-                // Read after the swap, so this shows the weapon that was moved out of slot 0.
+                // Read before slot 2 is overwritten, so it still shows the newly equipped weapon.
                 gameplayPistol.sprite = pistols[2].weaponImage;
-                pistols[2] = pistolInitialPos;
+                pistols[2] = previousWeapon;
                 currentPistol = pistols[0].weaponPos;
                 lastPressed = WeaponType.Pistol;
                 SaveWeapon(WeaponType.Pistol, currentPistol);
                 break;
             case PowerUps.SecondRifle:
-                // The same temporary holds the rifle here despite its name.
-                pistolInitialPos = rifles[0];
+                previousWeapon = rifles[0];
                 rifles[0] = rifles[1];
                 gameplayRifle.sprite = rifles[1].weaponImage;
-                rifles[1] = pistolInitialPos;
+                rifles[1] = previousWeapon;
                 currentRifle = rifles[0].weaponPos;
                 lastPressed = WeaponType.Rifle;
                 SaveWeapon(WeaponType.Rifle, currentRifle);
                 break;
             case PowerUps.ThirdRifle:
-                pistolInitialPos = rifles[0];
+                previousWeapon = rifles[0];
                 rifles[0] = rifles[2];
                 gameplayRifle.sprite = rifles[2].weaponImage;
-                rifles[2] = pistolInitialPos;
+                rifles[2] = previousWeapon;
                 currentRifle = rifles[0].weaponPos;
                 lastPressed = WeaponType.Rifle;
                 SaveWeapon(WeaponType.Rifle, currentRifle);
@@ -424,17 +423,17 @@ public class PowerUpReferences : MonoBehaviour
     /// <summary>
     /// Keeps the field and the stored value in step; any non-pistol type counts as a rifle.
     /// </summary>
-    private void SaveWeapon(WeaponType weap, int weap_position)
+    private void SaveWeapon(WeaponType weaponType, int weaponPosition)
     {
-        if (weap == WeaponType.Pistol)
+        if (weaponType == WeaponType.Pistol)
         {
-            currentPistol = weap_position;
-            PlayerPrefs.SetInt(CurrentPistol, weap_position);
+            currentPistol = weaponPosition;
+            PlayerPrefs.SetInt(CurrentPistol, weaponPosition);
         }
         else
         {
-            currentRifle = weap_position;
-            PlayerPrefs.SetInt(CurrentRifle, weap_position);
+            currentRifle = weaponPosition;
+            PlayerPrefs.SetInt(CurrentRifle, weaponPosition);
         }
     }
 }
