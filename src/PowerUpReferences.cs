@@ -415,9 +415,7 @@ public class PowerUpReferences : MonoBehaviour
     {
         // Range excludes the upper bound and the code also subtracts one, so the last enum value
         // is never picked. The cast assumes the values run 0, 1, 2 without gaps.
-        var powerup =
-            (PowerUps) Random.Range(0, System.Enum.GetValues(typeof(PowerUps)).Length - 1);
-        return powerup;
+        return (PowerUps) Random.Range(0, System.Enum.GetValues(typeof(PowerUps)).Length - 1);
     }
 
     /// <summary>
