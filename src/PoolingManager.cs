@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -85,65 +86,65 @@ public class PoolingManager : MonoBehaviour
     /// </summary>
     public void FillPool()
     {
-        bulletPool = new System.Collections.Generic.List<GameObject>();
+        bulletPool = new List<GameObject>();
         for (var i = 0; i < bulletPoolAmount; i++)
             bulletPool.Add(
                 Instantiate(bullet, bulletPoolParent));
-        bulletSFXPool = new System.Collections.Generic.List<GameObject>();
+        bulletSFXPool = new List<GameObject>();
         // The bullet sound pool has no count of its own and is sized by bulletPoolAmount, one
         // sound per pre-made bullet.
         for (var i = 0; i < bulletPoolAmount; i++)
             bulletSFXPool.Add(
                 Instantiate(bulletSFX, bulletSFXPoolParent));
-        footStepsPool = new System.Collections.Generic.List<GameObject>();
+        footStepsPool = new List<GameObject>();
         for (var i = 0; i < footStepsPoolAmount; i++)
             footStepsPool.Add(
                 Instantiate(footStep,
                     footStepsPoolParent));
-        landingPool = new System.Collections.Generic.List<GameObject>();
+        landingPool = new List<GameObject>();
         for (var i = 0; i < landingPoolAmount; i++)
             landingPool.Add(
                 Instantiate(landing,
                     landingPoolParent));
-        hitPool = new System.Collections.Generic.List<GameObject>();
+        hitPool = new List<GameObject>();
         for (var i = 0; i < hitPoolAmount; i++)
             hitPool.Add(Instantiate(hit,
                 hitPoolParent));
-        deadPool = new System.Collections.Generic.List<GameObject>();
+        deadPool = new List<GameObject>();
         for (var i = 0; i < deadPoolAmount; i++)
             deadPool.Add(Instantiate(dead,
                 deadPoolParent));
-        jumpPool = new System.Collections.Generic.List<GameObject>();
+        jumpPool = new List<GameObject>();
         for (var i = 0; i < jumpPoolAmount; i++)
             jumpPool.Add(Instantiate(jump,
                 jumpPoolParent));
-        shellPool = new System.Collections.Generic.List<GameObject>();
+        shellPool = new List<GameObject>();
         for (var i = 0; i < shellPoolAmount; i++)
             shellPool.Add(Instantiate(shell,
                 shellPoolParent));
-        effectPool = new System.Collections.Generic.List<GameObject>();
+        effectPool = new List<GameObject>();
         for (var i = 0; i < effectPoolAmount; i++)
             effectPool.Add(Instantiate(effect,
                 effectPoolParent));
-        bloodEffectPool = new System.Collections.Generic.List<GameObject>();
+        bloodEffectPool = new List<GameObject>();
         for (var i = 0; i < bloodEffectPoolAmount; i++)
             bloodEffectPool.Add(Instantiate(bloodEffect,
                 bloodEffectPoolParent));
-        arrowPool = new System.Collections.Generic.List<GameObject>();
+        arrowPool = new List<GameObject>();
         for (var i = 0; i < arrowBulletPoolAmount; i++)
             arrowPool.Add(Instantiate(arrowBullet,
                 arrowBulletPoolParent));
-        heavyBulletPool = new System.Collections.Generic.List<GameObject>();
+        heavyBulletPool = new List<GameObject>();
         for (var i = 0; i < heavyBulletPoolAmount; i++)
             heavyBulletPool.Add(Instantiate(heavyBullet,
                 heavyBulletPoolParent));
-        arrowBulletSFXPool = new System.Collections.Generic.List<GameObject>();
+        arrowBulletSFXPool = new List<GameObject>();
         // Arrow sounds are also sized by bulletPoolAmount, not arrowBulletPoolAmount; with
         // bulletPoolAmount 20 and arrowBulletPoolAmount 5 this pool starts with 20 entries.
         for (var i = 0; i < bulletPoolAmount; i++)
             arrowBulletSFXPool.Add(
                 Instantiate(arrowBulletSFX, arrowBulletSFXPoolParent));
-        heavyBulletSFXPool = new System.Collections.Generic.List<GameObject>();
+        heavyBulletSFXPool = new List<GameObject>();
         // Heavy bullet sounds likewise follow bulletPoolAmount rather than heavyBulletPoolAmount.
         for (var i = 0; i < bulletPoolAmount; i++)
             heavyBulletSFXPool.Add(
@@ -308,20 +309,20 @@ public class PoolingManager : MonoBehaviour
     /// <summary>
     /// Null until FillPool runs, so any Get call before Awake throws.
     /// </summary>
-    private System.Collections.Generic.List<GameObject> bulletPool;
-    private System.Collections.Generic.List<GameObject> bulletSFXPool;
-    private System.Collections.Generic.List<GameObject> footStepsPool;
-    private System.Collections.Generic.List<GameObject> landingPool;
-    private System.Collections.Generic.List<GameObject> hitPool;
-    private System.Collections.Generic.List<GameObject> deadPool;
-    private System.Collections.Generic.List<GameObject> jumpPool;
-    private System.Collections.Generic.List<GameObject> shellPool;
-    private System.Collections.Generic.List<GameObject> effectPool;
-    private System.Collections.Generic.List<GameObject> bloodEffectPool;
-    private System.Collections.Generic.List<GameObject> arrowPool;
-    private System.Collections.Generic.List<GameObject> heavyBulletPool;
-    private System.Collections.Generic.List<GameObject> arrowBulletSFXPool;
-    private System.Collections.Generic.List<GameObject> heavyBulletSFXPool;
+    private List<GameObject> bulletPool;
+    private List<GameObject> bulletSFXPool;
+    private List<GameObject> footStepsPool;
+    private List<GameObject> landingPool;
+    private List<GameObject> hitPool;
+    private List<GameObject> deadPool;
+    private List<GameObject> jumpPool;
+    private List<GameObject> shellPool;
+    private List<GameObject> effectPool;
+    private List<GameObject> bloodEffectPool;
+    private List<GameObject> arrowPool;
+    private List<GameObject> heavyBulletPool;
+    private List<GameObject> arrowBulletSFXPool;
+    private List<GameObject> heavyBulletSFXPool;
 
     /// <summary>
     /// True once FillPool has filled every pool.
